@@ -1,0 +1,40 @@
+using UnityEngine;
+
+public class bullet : MonoBehaviour {
+	public Transform r;
+	
+	public GameObject prefebExplosion;
+
+	public bullet () {
+	
+	}
+
+	void  Update () {
+	
+	}
+	
+	/// <summary>
+	/// Both branches do the same thing, so any collision hides the other object and r and leaves an
+	/// explosion for 3 seconds.
+	/// </summary>
+	void OnCollisionEnter (Collision collision) {
+		GameObject o;
+		if (collision.gameObject.tag == "Container") {
+
+			collision.gameObject.SetActive(false);
+			// r must be assigned in the inspector or this throws.
+			r.gameObject.SetActive (false);
+			
+
+			o = (GameObject)Instantiate(prefebExplosion, transform.position, transform.rotation);
+			Destroy (o, 3);
+		} else {
+			collision.gameObject.SetActive(false);
+			r.gameObject.SetActive (false);
+			
+
+			o = (GameObject)Instantiate (prefebExplosion, transform.position, transform.rotation);
+			Destroy (o, 3);
+		}
+}
+}

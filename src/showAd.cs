@@ -1,0 +1,26 @@
+using UnityEngine;
+
+public class showAd : MonoBehaviour {
+
+	// Use this for initialization
+	public showAd () {
+
+	}
+	
+	void  Start () {
+	
+	}
+	
+	// Update is called once per frame
+	void  Update () {
+	
+	}
+
+	void OnGUI(){
+		// The label is drawn only in the frame the button is clicked, so it flashes for a single
+		// frame.
+		if (GUI.Button (new Rect (50, 50, 200, 200), "Show Ads")) {
+			GUI.Label(new Rect(0,0,100,100),"click");
+			}
+	}
+}
