@@ -5,10 +5,6 @@ public class bullet : MonoBehaviour {
 	
 	public GameObject prefebExplosion;
 
-	public bullet () {
-	
-	}
-
 	void  Update () {
 	
 	}

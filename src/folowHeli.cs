@@ -3,10 +3,6 @@ using UnityEngine;
 public class folowHeli : MonoBehaviour {
 	private GameObject targetHeli;
 	// Use this for initialization
-	public folowHeli () {
-	
-	}
-	
 	void  Start () {
 	
 	}

@@ -7,10 +7,6 @@ public class menu : MonoBehaviour {
 	public Text musicText;
 	public GameObject MenuAudio;
 
-	public menu () {
-	
-	}
-	
 	void  Start () {
 		// A missing key counts as "True", so music and sound default to on; writing the value back
 		// stores the key for the toggle buttons.

@@ -3,10 +3,6 @@ using UnityEngine;
 public class showAd : MonoBehaviour {
 
 	// Use this for initialization
-	public showAd () {
-
-	}
-	
 	void  Start () {
 	
 	}
