@@ -8,7 +8,7 @@ class Program {
 	static menu m;
 
 	static void Main() {
-		heli = ((GameObject)GameObject.Instantiate(new GameObject("Apache"), new Vector3(0, 5, 0), Quaternion.Euler(0, 45, 0))).transform;
+		heli = GameObject.Instantiate(new GameObject("Apache"), new Vector3(0, 5, 0), Quaternion.Euler(0, 45, 0)).transform;
 		var look = new GameObject("Camera").AddComponent<SmoothLookAt>();
 		look.gameObject.AddComponent<Rigidbody>();
 		look.target = heli;

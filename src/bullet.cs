@@ -22,14 +22,14 @@ public class bullet : MonoBehaviour {
 			r.gameObject.SetActive (false);
 			
 
-			o = (GameObject)Instantiate(prefebExplosion, transform.position, transform.rotation);
+			o = Instantiate(prefebExplosion, transform.position, transform.rotation);
 			Destroy (o, 3);
 		} else {
 			collision.gameObject.SetActive(false);
 			r.gameObject.SetActive (false);
 			
 
-			o = (GameObject)Instantiate (prefebExplosion, transform.position, transform.rotation);
+			o = Instantiate (prefebExplosion, transform.position, transform.rotation);
 			Destroy (o, 3);
 		}
 }

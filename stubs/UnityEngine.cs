@@ -60,12 +60,12 @@ namespace UnityEngine {
 
 		public static implicit operator bool(Object o) => o != null && !o.destroyed;
 
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) {
-			var g = (GameObject)original;
+		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object {
+			var g = original as GameObject;
 			var clone = new GameObject(g.name + "(Clone)") { tag = g.tag };
 			clone.transform.position = position;
 			clone.transform.rotation = rotation;
-			return clone;
+			return clone as T;
 		}
 
 		public static void Destroy(Object obj, float t) => Engine.doomed.Add((obj, Engine.time + t));
