@@ -14,7 +14,7 @@ public class bullet : MonoBehaviour {
 	/// explosion for 3 seconds.
 	/// </summary>
 	void OnCollisionEnter (Collision collision) {
-		GameObject o;
+		GameObject explosion;
 		if (collision.gameObject.tag == "Container") {
 
 			collision.gameObject.SetActive(false);
@@ -22,15 +22,15 @@ public class bullet : MonoBehaviour {
 			r.gameObject.SetActive (false);
 			
 
-			o = Instantiate(prefebExplosion, transform.position, transform.rotation);
-			Destroy (o, 3);
+			explosion = Instantiate(prefebExplosion, transform.position, transform.rotation);
+			Destroy (explosion, 3);
 		} else {
 			collision.gameObject.SetActive(false);
 			r.gameObject.SetActive (false);
 			
 
-			o = Instantiate (prefebExplosion, transform.position, transform.rotation);
-			Destroy (o, 3);
+			explosion = Instantiate (prefebExplosion, transform.position, transform.rotation);
+			Destroy (explosion, 3);
 		}
 }
 }
