@@ -3,8 +3,8 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-public class JobTests {
-	public JobTests() {
+public class ScriptTests {
+	public ScriptTests() {
 		File.Delete("PlayerPrefs.txt");
 		Engine.Reset();
 	}
